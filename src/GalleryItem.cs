@@ -23,12 +23,12 @@ namespace Assets.Scripts
             Rank normalRank = Song.GetRank(Difficulty.Medium);
             Rank easyRank = Song.GetRank(Difficulty.Hard);
 
-            // Locked only when no difficulty of the song has a rank above zero; one ranked
+            // Locked only when no difficulty of the song has a rank (all F); one ranked
             // difficulty is enough to count as unlocked.
-            bool isLocked = hardRank <= 0 && normalRank <= 0 && easyRank <= 0;
+            bool isLocked = hardRank == Rank.F && normalRank == Rank.F && easyRank == Rank.F;
 
-            LockedButton.SetActive(!isLocked);
-            UnLockedButton.SetActive(isLocked);
+            LockedButton.SetActive(isLocked);
+            UnLockedButton.SetActive(!isLocked);
         }
 
         public bool ContainsString(string searchString)

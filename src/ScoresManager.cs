@@ -49,10 +49,11 @@ namespace Assets.Scripts
 
         private void ApplyToCombo(TapResult tapResult)
         {
-            // Perfect and Good extend the combo; any other result, Great included, resets it to 0.
+            // Perfect, Great and Good extend the combo; a Miss resets it to 0.
             switch (tapResult)
             {
                 case TapResult.Good:
+                case TapResult.Great:
                 case TapResult.Perfect:
                     CombosCount++;
                     break;
