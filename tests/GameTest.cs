@@ -80,6 +80,16 @@ namespace Tests
             return Enumerable.Range(1, 3).SelectMany(i => Engine.Children(Scene.Find("Strip" + i))).ToArray();
         }
 
+        /// <summary>
+        /// Puts the lowest single or double note that far above the tap strip and taps it.
+        /// </summary>
+        protected void TapLowestCircleAt(float distance)
+        {
+            var circle = Notes().Where(n => n.GetComponent<TapCircle>() != null).OrderBy(n => n.transform.position.y).First();
+            circle.transform.position = new Vector3(circle.transform.position.x, TapStripY + distance);
+            Run("tap " + StripOf(circle));
+        }
+
         protected static int StripOf(GameObject note)
         {
             return int.Parse(note.transform.parent.name.Substring("Strip".Length));

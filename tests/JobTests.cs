@@ -193,12 +193,10 @@ namespace Tests
         {
             StartRound("Sunrise", "Easy");
             Run("wait 5");
-            TapAll();
-            Run("wait 1");
-            TapAll();
-            Run("wait 1");
-            TapAll();
-            Run("wait 10");
+            TapLowestCircleAt(0);
+            TapLowestCircleAt(0);
+            TapLowestCircleAt(0);
+            Run("wait 12");
             Assert.True(Shown("RankC"));
             Run("click GameResultView.Close", "click SongsView.GoToGalleryView");
             Assert.True(Shown("NightDriveWallpaperLocked"));

@@ -14,13 +14,6 @@ namespace Tests
     /// </summary>
     public class RuleTests : GameTest
     {
-        private void TapLowestCircleAt(float distance)
-        {
-            var circle = Notes().Where(n => n.GetComponent<TapCircle>() != null).OrderBy(n => n.transform.position.y).First();
-            circle.transform.position = new Vector3(circle.transform.position.x, TapStripY + distance);
-            Run("tap " + StripOf(circle));
-        }
-
         [Theory]
         [InlineData(20, "100")]
         [InlineData(-21, "50")]
