@@ -105,7 +105,6 @@ namespace Example
             splash.EffectDuration = 0.5f;
             splash.MenuView = menu;
 
-            Picture(menu, "Title");
             menu.SettingsView = settings;
             menu.LoginView = login;
             menu.CharacterSelectView = characters;
@@ -281,7 +280,6 @@ namespace Example
             }
             song.Notes = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Charts", id + ".txt")));
             song.SongAudioClip = new AudioClip(id, length);
-            song.AnimatedBackground = Make("AnimatedBackground", song.gameObject);
             return song;
         }
 
