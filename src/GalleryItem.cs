@@ -19,13 +19,13 @@ namespace Assets.Scripts
 
         public void OnEnable()
         {
-            Rank hardRank = Song.GetRank(Difficulty.Easy);
-            Rank normalRank = Song.GetRank(Difficulty.Medium);
-            Rank easyRank = Song.GetRank(Difficulty.Hard);
+            Rank easyRank = Song.GetRank(Difficulty.Easy);
+            Rank mediumRank = Song.GetRank(Difficulty.Medium);
+            Rank hardRank = Song.GetRank(Difficulty.Hard);
 
             // Locked only when no difficulty of the song has a rank (all F); one ranked
             // difficulty is enough to count as unlocked.
-            bool isLocked = hardRank == Rank.F && normalRank == Rank.F && easyRank == Rank.F;
+            bool isLocked = easyRank == Rank.F && mediumRank == Rank.F && hardRank == Rank.F;
 
             LockedButton.SetActive(isLocked);
             UnLockedButton.SetActive(!isLocked);
