@@ -343,8 +343,7 @@ namespace Assets.Scripts
         {                                          
             // Falling time is distance over speed: a distance of 1200 at speed 600 gives 2
             // seconds.
-            float time = Mathf.Abs(YSpawnPivot.localPosition.y - TapStrip.localPosition.y)/GetSpeed();
-            return time;
+            return Mathf.Abs(YSpawnPivot.localPosition.y - TapStrip.localPosition.y)/GetSpeed();
         }
 
         private void CreateLongTapItem(Note note)
