@@ -1,4 +1,3 @@
-using Assets.Scripts.Utils.Tweens;
 using UnityEngine;
 using UnityEngine.UI;
 

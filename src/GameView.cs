@@ -5,7 +5,6 @@ using Assets.Scripts.Utils.GameEvents;
 using Assets.Scripts.Utils.Tweens;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
 
 namespace Assets.Scripts
 {

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Utils;
-using UnityEngine;
-using Random = UnityEngine.Random;
 
 namespace Assets.Scripts
 {

@@ -3,7 +3,6 @@ using Assets.Scripts.Utils;
 using Assets.Scripts.Utils.GameEvents;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace Assets.Scripts
 {
