@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules and branches that the jobs rest on.
+    /// The rules and branches that play rests on.
     /// </summary>
     public class RuleTests : GameTest
     {

@@ -9,9 +9,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One short test a job, played from the start program's commands.
+    /// One short test for each thing a player does, played from the start program's commands.
     /// </summary>
-    public class JobTests : GameTest
+    public class PlayTests : GameTest
     {
         [Fact]
         public void SplashFadesFourImagesInTurnThenOpensTheMenu()
